@@ -27,7 +27,7 @@ namespace LkUtil
             Utils.ConfigureLoggerFileFullPath("LkUtil.log", recreateFile: false);
             Logger.Info("Application started.");
 
-            var parserResult = Parser.Default.ParseArguments<Options>(args)
+            Parser.Default.ParseArguments<Options>(args)
               .WithParsed(ActivateAddin)
               .WithNotParsed(arg =>
                 {
